@@ -1,6 +1,8 @@
 using VelroVel.WooCommerce.Connector.SolleRenModels;
 using Microsoft.Data.SqlClient;
+using Microsoft.EntityFrameworkCore;
 using System.Data;
+using System.Data.Common;
 using WooCommerceNET.WooCommerce.v3;
 using VelroVel.WooCommerce.Connector.Configurations.Object;
 
@@ -30,6 +32,11 @@ public class WooCommerceContext
 	public string ConfigWooCommerceSuffixVariante2 { get; private set; }
 	public string ConfigWooCommerceSuffixVariante3 { get; private set; }
 	public string ConfigWooCommerceManufacturerAttributeCode { get; private set; }
+	public string ConfigWooCommerceVarianceUndefinedAttributeCode { get; private set; }
+	public string ConfigDueImgServerPath { get; private set; }
+	public string ConfigWooCommerceUpdateStock { get; private set; }
+	public string ConfigWooCommerceSaveManagedManufacturerAttribute { get; private set; }
+	public string ConfigWooCommerceSaveImages { get; private set; }
 
 	public int Varianti_LivelliAttivi { get; private set; }
 	public string Varianti_NomeLivello1 { get; private set; }
@@ -42,12 +49,16 @@ public class WooCommerceContext
 	public WooCommerceContext()
 	{
 		// Each setting read below opens its own context and SQL connection, so constructing this
-		// class makes five round trips to the database before any sync work starts.
+		// class makes nine round trips to the database before any sync work starts.
 		this.Varianti_LivelliAttivi = readIntTabImpostazioniOption("Varianti_LivelliAttivi");
 		this.Varianti_NomeLivello1 = readStringTabImpostazioniOption("Varianti_NomeLivello1");
 		this.Varianti_NomeLivello2 = readStringTabImpostazioniOption("Varianti_NomeLivello2");
 		this.Varianti_NomeLivello3 = readStringTabImpostazioniOption("Varianti_NomeLivello3");
 		this.IdMagazzinoCorrente = readIntTabImpostazioniOption("IdMagazzinoCorrente");
+		this.ConfigDueImgServerPath = readStringTabImpostazioniOption("ConfigDueImgServerPath");
+		this.ConfigWooCommerceUpdateStock = readStringTabImpostazioniOption("ConfigWooCommerceUpdateStock");
+		this.ConfigWooCommerceSaveManagedManufacturerAttribute = readStringTabImpostazioniOption("ConfigWooCommerceSaveManagedManufacturerAttribute");
+		this.ConfigWooCommerceSaveImages = readStringTabImpostazioniOption("ConfigWooCommerceSaveImages");
 
 		// The variant and manufacturer codes are fixed here rather than read from the settings
 		// table like the values above.
@@ -55,6 +66,7 @@ public class WooCommerceContext
 		this.ConfigWooCommerceSuffixVariante2 = "VelroVelVar2";
 		this.ConfigWooCommerceSuffixVariante3 = "VelroVelVar3";
 		this.ConfigWooCommerceManufacturerAttributeCode = "VelroVelManufacturer";
+		this.ConfigWooCommerceVarianceUndefinedAttributeCode = "VelroVelVarUndefined";
 	}
 
 	/// <summary>
@@ -66,20 +78,23 @@ public class WooCommerceContext
 
 		using (var due = new DueDbContext())
 		{
-            using (SqlConnection conn = new SqlConnection(due.Database.GetConnectionString()))
+            using (DbConnection conn = due.Database.GetDbConnection())
             {
                 conn.Open();
 
                 // Create a SqlCommand object and set its properties
-                using (SqlCommand cmd = conn.CreateCommand())
+                using (DbCommand cmd = conn.CreateCommand())
                 {
                     // If several rows share the same descrizione, only the first row the reader
                     // returns is used.
                     cmd.CommandText = "SELECT Valore FROM tabimpostazioni WHERE descrizione = @descrizione";
-                    cmd.Parameters.AddWithValue("@descrizione", descrizione);
+                    DbParameter parameter = cmd.CreateParameter();
+                    parameter.ParameterName = "@descrizione";
+                    parameter.Value = descrizione;
+                    cmd.Parameters.Add(parameter);
                     cmd.CommandType = CommandType.Text;
                     
-                    using (SqlDataReader reader = cmd.ExecuteReader())
+                    using (DbDataReader reader = cmd.ExecuteReader())
                     {
                         if (!reader.Read())
                         {
@@ -109,19 +124,22 @@ public class WooCommerceContext
 
         using (var due = new DueDbContext())
         {
-            using (SqlConnection conn = new SqlConnection(due.Database.GetConnectionString()))
+            using (DbConnection conn = due.Database.GetDbConnection())
             {
                 conn.Open();
 
                 // Create a SqlCommand object and set its properties
-                using (SqlCommand cmd = conn.CreateCommand())
+                using (DbCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandText = "SELECT Valore FROM tabimpostazioni WHERE descrizione = @descrizione";
-                    cmd.Parameters.AddWithValue("@descrizione", descrizione);
+                    DbParameter parameter = cmd.CreateParameter();
+                    parameter.ParameterName = "@descrizione";
+                    parameter.Value = descrizione;
+                    cmd.Parameters.Add(parameter);
                     cmd.CommandType = CommandType.Text;
 
 
-                    using (SqlDataReader reader = cmd.ExecuteReader())
+                    using (DbDataReader reader = cmd.ExecuteReader())
                     {
                         if (!reader.Read())
                         {

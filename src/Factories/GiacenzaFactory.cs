@@ -1,5 +1,4 @@
 using VelroVel.WooCommerce.Connector.Framework;
-using VelroVel.WooCommerce.Connector.Framework.Model;
 using VelroVel.WooCommerce.Connector.SolleRenModels;
 using Microsoft.Extensions.Logging;
 using System.Linq.Expressions;
@@ -149,6 +148,28 @@ namespace VelroVel.WooCommerce.Connector.Factories
 
                 return null;
             }
+        }
+
+        /// <summary>
+        /// writes to one shop variation the stock of the article's barcode with the given variant
+        /// ids; the article is the one whose code is the shop product's sku
+        /// </summary>
+        public async Task AggiornaGiacenzaProdotto(int idProdotto, int idVariante1, int idVariante2, int idVariante3, DueDbContext context, WooCommerceContext wooCommerceContext, int idVariazione, WCObject wc)
+        {
+            var product = await wc.Product.Get(idProdotto);
+            TabArticoli? dtoProdottoDue = context.TabArticoli.FirstOrDefault(x => x.CodiceArticolo == product.sku);
+            var dtoBarcode = dtoProdottoDue == null ? null : context.TabBarcode.FirstOrDefault(x => x.IdArticolo == dtoProdottoDue.IdArticolo && x.IdVariante1 == idVariante1 && x.IdVariante2 == idVariante2 && x.IdVariante3 == idVariante3);
+            if (dtoBarcode == null)
+            {
+                _logger.LogInformation($"Nessun barcode trovato sul Due per il prodotto WooCommerce {idProdotto} con varianti {idVariante1}, {idVariante2}, {idVariante3}.");
+                return;
+            }
+
+            var variant = await wc.Product.Variations.Get(idVariazione, idProdotto);
+            variant.stock_quantity = (int)GetGiacenza(wooCommerceContext, dtoProdottoDue, dtoBarcode).GetValueOrDefault();
+            variant.stock_status = variant.stock_quantity > 0 ? "instock" : "outofstock";
+            _logger.LogInformation($"Aggiorno la giacenza della variazione {idVariazione}: {variant.stock_quantity}.");
+            await wc.Product.Variations.Update(idVariazione, variant, idProdotto);
         }
 
         /// <summary>

@@ -138,6 +138,8 @@ namespace VelroVel.WooCommerce.Connector.Factories
             // The manufacturer attribute is aligned on every run, even when extra-field sync is
             // turned off in the configuration.
             await InsertProductAttributeProduttore(wc, wooCommerceContext);
+
+            await InsertProductAttributeVarianti(wc, wooCommerceContext);
         }
 
         public Task DoImport(WCObject wc, WooCommerceContext wooCommerceContext)
@@ -241,6 +243,73 @@ namespace VelroVel.WooCommerce.Connector.Factories
             }
 
             _logger.LogInformation("FINE Allineamento produttori.");
+        }
+
+        /// <summary>
+        /// For each active variant level, finds or adds the shop attribute whose slug ends with the
+        /// level's suffix, and the term of each TabAnagraficaVarianti row of that level; fills
+        /// ProductAttributesCache and ProductAttributesTermsCache1..3.
+        /// </summary>
+        public async Task InsertProductAttributeVarianti(WCObject wc, WooCommerceContext wooCommerceContext)
+        {
+            _logger.LogInformation("INIZIO Allineamento varianti.");
+
+            using var context = new DueDbContext();
+            string[] suffissi = { wooCommerceContext.ConfigWooCommerceSuffixVariante1, wooCommerceContext.ConfigWooCommerceSuffixVariante2, wooCommerceContext.ConfigWooCommerceSuffixVariante3 };
+            string[] nomiLivelli = { wooCommerceContext.Varianti_NomeLivello1, wooCommerceContext.Varianti_NomeLivello2, wooCommerceContext.Varianti_NomeLivello3 };
+            List<ProductAttributeTerm>[] termsCaches = { wooCommerceContext.ProductAttributesTermsCache1, wooCommerceContext.ProductAttributesTermsCache2, wooCommerceContext.ProductAttributesTermsCache3 };
+
+            var allAttribute = await wc.Attribute.GetAll();
+            for (int livello = 1; livello <= Math.Min(wooCommerceContext.Varianti_LivelliAttivi, 3); livello++)
+            {
+                string suffisso = suffissi[livello - 1];
+                _logger.LogInformation("Verifico se esiste l'attributo " + suffisso + " su WooCommerce.");
+                ProductAttribute? varianteAttribute = allAttribute.FirstOrDefault(x => x.slug.ToLower().EndsWith(suffisso.ToLower()));
+
+                if (varianteAttribute == null)
+                {
+                    _logger.LogInformation($"Inserisco l'attributo '{nomiLivelli[livello - 1]}' su WooCommerce.");
+                    varianteAttribute = await wc.Attribute.Add(new WooCommerceNET.WooCommerce.v3.ProductAttribute
+                    {
+                        name = nomiLivelli[livello - 1],
+                        slug = suffisso
+                    });
+                }
+
+                wooCommerceContext.ProductAttributesCache.Add(varianteAttribute);
+
+                List<ProductAttributeTerm> attributeOptions = new();
+                Dictionary<string, string> dic = new() { { "page", "1" } };
+                int pageNumber = 1;
+                List<ProductAttributeTerm> allAttributeTerms;
+                while ((allAttributeTerms = await wc.Attribute.Terms.GetAll(varianteAttribute.id, dic)).Count > 0)
+                {
+                    attributeOptions.AddRange(allAttributeTerms);
+                    pageNumber++;
+                    dic["page"] = pageNumber.ToString();
+                }
+
+                foreach (var varianteDue in context.TabAnagraficaVarianti.Where(x => x.Livello == livello).ToList())
+                {
+                    string slug = GetVarianteAttributeCodeFromDue(varianteDue.Id.ToString(), suffisso);
+                    var attributeTerm = attributeOptions.FirstOrDefault(x => x.slug.ToLower() == slug.ToLower());
+
+                    if (attributeTerm == null)
+                    {
+                        _logger.LogInformation("Inserisco la variante " + varianteDue.Descrizione + " in WooCommerce.");
+                        attributeTerm = await wc.Attribute.Terms.Add(new ProductAttributeTerm
+                        {
+                            name = varianteDue.Descrizione,
+                            slug = slug,
+                            description = varianteDue.Descrizione
+                        }, System.Convert.ToInt32(varianteAttribute.id));
+                    }
+
+                    termsCaches[livello - 1].Add(attributeTerm);
+                }
+            }
+
+            _logger.LogInformation("FINE Allineamento varianti.");
         }
 
     }

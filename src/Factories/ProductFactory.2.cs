@@ -4,11 +4,9 @@ using Microsoft.Extensions.Logging.Abstractions;
 using WooCommerceNET;
 using WooCommerceNET.Base;
 using WooCommerceNET.WooCommerce.v3;
-using WooCommerceNET.WordPress.v2;
-using VelroVel.WooCommerce.Connector.Configuration;
+using WooCommerce.NET.WordPress.v2;
 using VelroVel.WooCommerce.Connector.Helpers;
 using VelroVel.WooCommerce.Connector.SolleRenModels;
-using WooCommerceNET.WordPress.v2.Extensions;
 using TaxClass = WooCommerceNET.WooCommerce.v3.TaxClass;
 using Task = System.Threading.Tasks.Task;
 

@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using WooCommerceNET.WooCommerce.v3;
 using VelroVel.WooCommerce.Connector.Framework;
 using VelroVel.WooCommerce.Connector.SolleRenModels;
-using WC.NET.Extensions;
 using VelroVel.WooCommerce.Connector.DTO;
 
 public partial class ProductFactory : IProductFactory, IBaseFactory
@@ -116,7 +115,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
 
         // An article is skipped only when all three description fields are null. One non-null
         // field is enough to publish it.
-        if (dtoProdottoDue.DescrizioneWeb == null && dtoProdottoDue.DescrizioneBreve == null && dtoProdottoDue.DescrizioneAggiuntiva == null)
+        if (dtoProdottoDue.DescrizioneWeb == null && dtoProdottoDue.ShortDescriptionWeb == null && dtoProdottoDue.DescrizioneAggiuntiva == null)
             return null;
 
         int? idProdotto;
@@ -130,14 +129,13 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
             productAttributeLines.Add(productAttributeLineTemp);
 
         //Ricerco se il prodotto è già presente in Woocommerce 
-        associationKey = context.AssociationKeys.FirstOrDefault(x => x.TipoEntita == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.Articolo) && x.IdEntita == dtoProdottoDue.IdArticolo);
+        associationKey = context.AssociationKey.FirstOrDefault(x => x.Entity == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.Articolo) && x.LocalKey == dtoProdottoDue.IdArticolo);
 
         //Prodotto gia sincronizzato
-        if (associationKey != null && associationKey.IdEntita != null)
+        if (associationKey != null && associationKey.LocalKey != null)
         {
-            // The cast assumes the key already stores a shop id. A key with IdWooCommerce null
-            // would throw here.
-            idProdotto = (int)associationKey.IdWooCommerce;
+            // The key's RemoteKey is the shop id of the product.
+            idProdotto = (int)associationKey.RemoteKey;
 
             // Only Aggiornamento and AggiornamentoDifferenze build a product here. For any other
             // operation on an already linked article, wooCommerceProduct stays null and the method
@@ -162,29 +160,23 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                         if (res != null)
                             productAttributeLines.AddRange(res);
 
-                        //Se il metodo è percorso con aggiorna tutti aggiorno la relazione tra woocommerce e due
-                        associationKey.UltimaSincronizzazioneDue = dtoProdottoDue.DataModifica;
-                        // Local time is stored. UltimaSincronizzazioneDue copies the article's
-                        // modification date, which lets a later comparison find articles changed
-                        // since this sync.
-                        associationKey.UltimaSincronizzazione = DateTime.Now;
 
                         //Aggiorno il prodotto
                         wooCommerceProduct = new Product()
                         {
-                            @sku = dtoProdottoDue.CodiceArticoloER,
+                            @sku = dtoProdottoDue.CodiceArticolo,
                             @name = dtoProdottoDue.Descrizione,
-                            @regular_price = dtoProdottoDue.PrezzoVendita1Iva.ToString(),
+                            @regular_price = Convert.ToDecimal(dtoProdottoDue.PrezzoVenditaPredefinito),
                             @description = dtoProdottoDue.DescrizioneAggiuntiva,
-                            @short_description = dtoProdottoDue.DescrizioneBreve,
-                            @weight = dtoProdottoDue.Peso.ToString(),
+                            @short_description = dtoProdottoDue.ShortDescriptionWeb,
+                            @weight = Convert.ToDecimal(dtoProdottoDue.Peso),
                             @status = "publish",
                             @type = "simple",
                             @slug = MTUtility.SlugGenerator(dtoProdottoDue.Descrizione!, wooCommerceContext),
                             @dimensions = new ProductDimension()
                             {
                                 @height = dtoProdottoDue.Altezza.ToString(),
-                                @length = dtoProdottoDue.Lunghezza.ToString(),
+                                @length = dtoProdottoDue.Profondita.ToString(),
                                 @width = dtoProdottoDue.Larghezza.ToString()
                             },
                             @attributes = productAttributeLines
@@ -206,26 +198,23 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
 
                     case FwkEnumeratori.TipoOperazioneEnum.AggiornamentoDifferenze:
 
-                        //Se il metodo è percorso con aggiorna tutti aggiorno la relazione tra woocommerce e due
-                        associationKey.UltimaSincronizzazioneDue = dtoProdottoDue.DataModifica;
-                        associationKey.UltimaSincronizzazione = DateTime.Now;
 
                         //Costruisco l'oggetto prodotto per woocommerce
                         wooCommerceProduct = new Product()
                         {
-                            @sku = dtoProdottoDue.CodiceArticoloER,
+                            @sku = dtoProdottoDue.CodiceArticolo,
                             @name = dtoProdottoDue.Descrizione,
-                            @regular_price = dtoProdottoDue.PrezzoVendita1Iva.ToString(),
+                            @regular_price = Convert.ToDecimal(dtoProdottoDue.PrezzoVenditaPredefinito),
                             @description = dtoProdottoDue.DescrizioneAggiuntiva,
-                            @short_description = dtoProdottoDue.DescrizioneBreve,
-                            @weight = dtoProdottoDue.Peso.ToString(),
+                            @short_description = dtoProdottoDue.ShortDescriptionWeb,
+                            @weight = Convert.ToDecimal(dtoProdottoDue.Peso),
                             @status = "publish",
                             @type = "simple",
                             @slug = MTUtility.SlugGenerator(dtoProdottoDue.Descrizione!, wooCommerceContext),
                             @dimensions = new ProductDimension()
                             {
                                 @height = dtoProdottoDue.Altezza.ToString(),
-                                @length = dtoProdottoDue.Lunghezza.ToString(),
+                                @length = dtoProdottoDue.Profondita.ToString(),
                                 @width = dtoProdottoDue.Larghezza.ToString()
                             },
                             @attributes = productAttributeLines
@@ -263,12 +252,12 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
 
             wooCommerceProduct = new Product
             {
-                @sku = dtoProdottoDue.CodiceArticoloER,
+                @sku = dtoProdottoDue.CodiceArticolo,
                 @name = dtoProdottoDue.Descrizione,
-                @regular_price = dtoProdottoDue.PrezzoVendita1Iva.ToString(),
+                @regular_price = Convert.ToDecimal(dtoProdottoDue.PrezzoVenditaPredefinito),
                 @description = dtoProdottoDue.DescrizioneAggiuntiva,
-                @short_description = dtoProdottoDue.DescrizioneBreve,
-                @weight = dtoProdottoDue.Peso.ToString(),
+                @short_description = dtoProdottoDue.ShortDescriptionWeb,
+                @weight = Convert.ToDecimal(dtoProdottoDue.Peso),
                 @stock_quantity = null,// possiamo fare due tipi di movimento o setto la quantità o gestisco la giacenza
                 @manage_stock = false,
                 @status = "publish",
@@ -277,7 +266,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 @dimensions = new ProductDimension()
                 {
                     @height = dtoProdottoDue.Altezza.ToString(),
-                    @length = dtoProdottoDue.Lunghezza.ToString(),
+                    @length = dtoProdottoDue.Profondita.ToString(),
                     @width = dtoProdottoDue.Larghezza.ToString()
                 },
                 @attributes = productAttributeLines
@@ -304,8 +293,8 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
         // On the update paths wooCommerceProduct is the locally built object, not the response
         // from Update, so its id is null. In that case the id comes from the stored association
         // key. After Add, the id returned by the shop is used instead.
-        if (wooCommerceProduct.id == null && associationKey.IdWooCommerce != null)
-            idProdotto = associationKey.IdWooCommerce;
+        if (wooCommerceProduct.id == null && associationKey.RemoteKey != null)
+            idProdotto = associationKey.RemoteKey;
 
         if (idProdotto == null)
             throw new ApplicationException("idProdotto null and associationKey.IdWoo null, inconsistency error...");
@@ -319,7 +308,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
             // A barcode must have all three variant ids set and non-zero. Null is treated as 0, so
             // a barcode with IdVariante3 null is logged and skipped even when the other two ids
             // are set.
-            if ((variazioneDue.IdVariante1 ?? 0) == 0 || (variazioneDue.IdVariante2 ?? 0) == 0 || (variazioneDue.IdVariante3 ?? 0) == 0)
+            if (variazioneDue.IdVariante1 == 0 || variazioneDue.IdVariante2 == 0 || variazioneDue.IdVariante3 == 0)
             {
                 _logger.LogError("In Due il prodotto " + dtoProdottoDue.Descrizione + " presenta un barcode non associato a variazioni definite.");
                 continue;
@@ -352,28 +341,28 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
             }
 
             //Se il barcode è univoco, aggiungiamo una nuova variazione, o aggiorniamo quella esistente a questo barcode:
-            var associationKeyBarcode = context.AssociationKeys.FirstOrDefault(x => x.TipoEntita == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.Barcode) && x.IdEntita == variazioneDue.BarCodeId);
+            var associationKeyBarcode = context.AssociationKey.FirstOrDefault(x => x.Entity == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.Barcode) && x.LocalKey == variazioneDue.BarCodeId);
 
             // A variation is only added when no association key exists for this barcode. Barcodes
             // already linked are not sent again, and they are not added to productVariations, so
             // the image and stock steps below never see them.
-            if (associationKeyBarcode == null || associationKeyBarcode.IdEntita == null)
+            if (associationKeyBarcode == null || associationKeyBarcode.LocalKey == null)
             {
                 var variationNew = new Variation()
                 {
                     attributes = new List<VariationAttribute>(),
-                    description = context.Database.SqlQueryRaw<string>("SELECT Descrizione FROM [DecodificheNew] WHERE tabella = 'TabVariant1' and IdDecodifica = {0}", variazioneDue.IdVariante1.ToString()).FirstOrDefault(),
-                    sale_price = dtoProdottoDue.PrezzoVendita1Iva.ToString(),
+                    description = context.Database.SqlQueryRaw<string>("SELECT Descrizione FROM [DecodificheNew] WHERE tabella = 'TabVariant1' and IdDecodifica = {0}", variazioneDue.IdVariante1.ToString()).AsEnumerable().FirstOrDefault(),
+                    sale_price = Convert.ToDecimal(dtoProdottoDue.PrezzoVenditaPredefinito),
                     gtin = variazioneDue.BarCode,
-                    sku = dtoProdottoDue.CodiceArticoloER,
-                    weight = dtoProdottoDue.Peso.ToString()
+                    sku = dtoProdottoDue.CodiceArticolo,
+                    weight = Convert.ToDecimal(dtoProdottoDue.Peso)
                 };
                 //Aggiungo gli attributi della variante - al momento ne gestisce solo 1
-                var attribute1Variante = variazioneDue.IdVariante1 == null ? wooCommerceContext.ProductAttributesCache.FirstOrDefault(x => x.slug.ToLower().EndsWith(wooCommerceContext.ConfigWooCommerceVarianceUndefinedAttributeCode.ToLower())) : wooCommerceContext.ProductAttributesCache.FirstOrDefault(x => x.slug.ToLower().EndsWith(FwkEnumeratori.GetVarianceAttributeCodeFromDue("1", wooCommerceContext.ConfigWooCommerceVarianceAttributeCode).ToLower()));
+                var attribute1Variante = variazioneDue.IdVariante1 == null ? wooCommerceContext.ProductAttributesCache.FirstOrDefault(x => x.slug.ToLower().EndsWith(wooCommerceContext.ConfigWooCommerceVarianceUndefinedAttributeCode.ToLower())) : wooCommerceContext.ProductAttributesCache.FirstOrDefault(x => x.slug.ToLower().EndsWith(wooCommerceContext.ConfigWooCommerceSuffixVariante1.ToLower()));
 
                 if (attribute1Variante != null)
                 {
-                    var variate1 = context.Database.SqlQueryRaw<string>("SELECT Descrizione from DecodificheNew where tabella = 'TabVariant1' and IdDecodifica = {0}", variazioneDue.IdVariante1.ToString()).FirstOrDefault();
+                    var variate1 = context.Database.SqlQueryRaw<string>("SELECT Descrizione from DecodificheNew where tabella = 'TabVariant1' and IdDecodifica = {0}", variazioneDue.IdVariante1.ToString()).AsEnumerable().FirstOrDefault();
 
                     variationNew.attributes.Add(
                         new VariationAttribute()
@@ -413,9 +402,9 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 productVariations.Add(new ProductFactory.VariationSet()
                 {
                     variation = variationNewCreated,
-                    idVariante1 = variazioneDue.IdVariante1 ?? 0,
-                    idVariante2 = variazioneDue.IdVariante2 ?? 0,
-                    idVariante3 = variazioneDue.IdVariante3 ?? 0,
+                    idVariante1 = variazioneDue.IdVariante1,
+                    idVariante2 = variazioneDue.IdVariante2,
+                    idVariante3 = variazioneDue.IdVariante3,
                     barcode = variazioneDue.BarCode ?? string.Empty
                 });
             }
@@ -430,13 +419,13 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
         foreach (var immagineDue in context.TabImmaginiProdotti.Where(x => x.IdArticolo == dtoProdottoDue.IdArticolo).OrderBy(x => x.Priorita).ToList())
         {
             //Verifico se l'immagine è presente su woocommerce altrimenti la carico
-            associationKey = context.AssociationKeys.FirstOrDefault(x => x.TipoEntita == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiArticoli) && x.IdEntita == immagineDue.IdImmagine);
+            associationKey = context.AssociationKey.FirstOrDefault(x => x.Entity == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiArticoli) && x.LocalKey == immagineDue.IdImmagine);
 
             //L'immagine è già presente su woocommerce
-            if (associationKey != null && associationKey.IdEntita != null)
+            if (associationKey != null && associationKey.LocalKey != null)
             {
                 //Cerco l'immagine inoccupata
-                var wooMediaAvailable = context.WpPosts.Where(x => !context.AssociationKeys.Any(y => y.TipoEntita == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiWooCommerce) && y.IdWooCommerce == x.Id) && x.PostType == "attachment").ToList();
+                var wooMediaAvailable = context.WpPosts.Where(x => !context.AssociationKey.Any(y => y.Entity == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiWooCommerce) && y.RemoteKey == x.Id) && x.PostType == "attachment").ToList();
                 // If no free attachment is left, the method returns null and the remaining images,
                 // the base image and stock are all left unprocessed.
                 if (wooMediaAvailable.Count() == 0)
@@ -446,26 +435,22 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 }
 
                 //Toglo dalla media library di wp il prodotto
-                await wc.Media.Delete((int)associationKey.IdWooCommerce);
+                await wc.Media.Delete((int)associationKey.RemoteKey);
 
                 //Cancello l'associationkey
-                context.AssociationKeys.Remove(associationKey);
+                context.AssociationKey.Remove(associationKey);
                 // The removal is saved before the new key is added, so the two changes are written
                 // in separate saves.
-                await context.SaveChangesAsync(wooCommerceContext.systemUserName);
+                await context.SaveChangesAsync();
 
                 //Aggiungo un nuovo media inoccupato per sostituire quelli cancellati
-                context.AssociationKeys.Add(new AssociationKey()
+                context.AssociationKey.Add(new AssociationKey()
                 {
-                    IdEntita = wooMediaAvailable.First().Id,
-                    IdWooCommerce = wooMediaAvailable.First().Id,
-                    TipoEntita = FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiWooCommerce),
-                    DtIns = DateTime.Now,
-                    DtOper = DateTime.Now,
-                    UsrIns = wooCommerceContext.systemUserName,
-                    UsrOper = wooCommerceContext.systemUserName
+                    LocalKey = wooMediaAvailable.First().Id,
+                    RemoteKey = wooMediaAvailable.First().Id,
+                    Entity = FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiWooCommerce)
                 });
-                await context.SaveChangesAsync(wooCommerceContext.systemUserName);
+                await context.SaveChangesAsync();
             }
 
             //La carico su woocommerce
@@ -476,15 +461,16 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
             {
                 var media = await wp.Media.Create(percorsoImmagine);
 
-                AssociationKey associationKeyMedia = new AssociationKey(
-                    _giacenzaFactory.VerificaBarcode(immagineDue.IdArticolo!.Value),
-                    media.id,
-                    (int)wordpressCMS.E_PostTypes.AttachmentImage,
-                    wooCommerceContext.systemUserName);
+                AssociationKey associationKeyMedia = new AssociationKey()
+                {
+                    LocalKey = immagineDue.IdArticolo,
+                    RemoteKey = media.id!.Value,
+                    Entity = FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiArticoli)
+                };
 
                 //Scrive la tabella di correlazione
-                context.AssociationKeys.Add(associationKeyMedia);
-                await context.SaveChangesAsync(wooCommerceContext.systemUserName);
+                context.AssociationKey.Add(associationKeyMedia);
+                await context.SaveChangesAsync();
 
                 //Aggiorno la riga dell id immagine
                 var immagineAggiornata = await wc.ProductImage.Add(new ProductImage()
@@ -503,7 +489,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 // description, for example "Rosso-foto1.jpg".
                 if (variationeElencoDue.Count != 0)
                 {
-                    var variationColore = context.Database.SqlQueryRaw<string>("SELECT Descrizione from DecodificheNew where tabella = 'TabVariant1' and IdDecodifica = {0}", immagineDue.IdVariante1.ToString()).FirstOrDefault();
+                    var variationColore = context.Database.SqlQueryRaw<string>("SELECT Descrizione from DecodificheNew where tabella = 'TabVariant1' and IdDecodifica = {0}", immagineDue.IdVariante1.ToString()).AsEnumerable().FirstOrDefault();
                     productImage.name = variationColore + "-" + immagineDue.AttachName;
                 }
 
@@ -515,7 +501,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
 
         // Reloads the article's own key, because associationKey was reused for image keys inside
         // the loop.
-        associationKey = context.AssociationKeys.FirstOrDefault(x => x.TipoEntita == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.Articolo) && x.IdEntita == dtoProdottoDue.IdArticolo);
+        associationKey = context.AssociationKey.FirstOrDefault(x => x.Entity == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.Articolo) && x.LocalKey == dtoProdottoDue.IdArticolo);
         long wooCommerceMediaIdImmagineBase = 0;
 
         //Carico l'immaginebase se prima non non l'ho iniziata a caricare con elenco variazioni
@@ -530,11 +516,16 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 {
                     var media = await wp.Media.Create(percorsoImmagine);
 
-                    associationKey = new AssociationKey(_giacenzaFactory.VerificaBarcode(dtoProdottoDue.IdArticolo!.Value), media.id, (int)wordpressCMS.E_PostTypes.AttachmentImage, wooCommerceContext.systemUserName);
-                    context.AssociationKeys.Add(associationKey);
-                    await context.SaveChangesAsync(wooCommerceContext.systemUserName);
+                    associationKey = new AssociationKey()
+                    {
+                        LocalKey = dtoProdottoDue.IdArticolo,
+                        RemoteKey = media.id!.Value,
+                        Entity = FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiArticoli)
+                    };
+                    context.AssociationKey.Add(associationKey);
+                    await context.SaveChangesAsync();
 
-                    associationKey = context.AssociationKeys.FirstOrDefault(x => x.TipoEntita == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiArticoli) && x.IdEntita == dtoProdottoDue.IdImmagineBase);
+                    associationKey = context.AssociationKey.FirstOrDefault(x => x.Entity == FwkEnumeratori.GetTipoEntitaDaDue(FwkEnumeratori.TipoEntita.ImmaginiArticoli) && x.LocalKey == dtoProdottoDue.IdImmagineBase);
 
                     //Aggiorno la riga dell id immagine
                     var immagineAggiornata = await wc.ProductImage.Add(new ProductImage()
@@ -595,7 +586,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                                 // With no barcodes the undefined-variant attribute is used;
                                 // otherwise the attribute for the first variant is used. If the
                                 // cache is null or no slug matches, the id stays null.
-                                var attribute1Variante = variationeElencoDue.Count == 0 ? wooCommerceContext.ProductAttributesCache?.FirstOrDefault(x => x.slug.ToLower().EndsWith(wooCommerceContext.ConfigWooCommerceVarianceUndefinedAttributeCode.ToLower())) : wooCommerceContext.ProductAttributesCache?.FirstOrDefault(x => x.slug.ToLower().EndsWith(FwkEnumeratori.GetVarianceAttributeCodeFromDue("1", wooCommerceContext.ConfigWooCommerceVarianceAttributeCode).ToLower()));
+                                var attribute1Variante = variationeElencoDue.Count == 0 ? wooCommerceContext.ProductAttributesCache?.FirstOrDefault(x => x.slug.ToLower().EndsWith(wooCommerceContext.ConfigWooCommerceVarianceUndefinedAttributeCode.ToLower())) : wooCommerceContext.ProductAttributesCache?.FirstOrDefault(x => x.slug.ToLower().EndsWith(wooCommerceContext.ConfigWooCommerceSuffixVariante1.ToLower()));
 
                                 //Aggiungo l'attributo solo se la immagine base non è già presente su woocommerce
                                 if (!productAttributeLines.Any(x => x.name == dtoProdottoDue.Descrizione))
@@ -624,7 +615,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                                 var addVar = await wc.Product.Variations.Add(new Variation()
                                 {
                                     description = dtoProdottoDue.DescrizioneAggiuntiva ?? "Sconosciuto",
-                                    sale_price = dtoProdottoDue.PrezzoVendita1Iva.ToString(),
+                                    sale_price = Convert.ToDecimal(dtoProdottoDue.PrezzoVenditaPredefinito),
                                     gtin = dtoProdottoDue.WebRiferimento,
                                     attributes = new List<VariationAttribute>()
                                     {
@@ -633,8 +624,8 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                                             option = dtoProdottoDue.Descrizione ?? "Sconosciuto"
                                         }
                                     },
-                                    sku = dtoProdottoDue.CodiceArticoloER,
-                                    weight = dtoProdottoDue.Peso.ToString()
+                                    sku = dtoProdottoDue.CodiceArticolo,
+                                    weight = Convert.ToDecimal(dtoProdottoDue.Peso)
                                 }, addRes.id!.Value);
                                 // From here the base image is attached to the newly added
                                 // variation instead of the one that triggered this block.

@@ -8,7 +8,6 @@ using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using System.Linq.Expressions;
-using VelroVel.WooCommerce.Connector.Framework.Models;
 using WooCommerceNET;
 using WooCommerceNET.Base;
 using WooCommerceNET.WooCommerce.v3;

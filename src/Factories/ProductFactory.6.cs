@@ -3,62 +3,11 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using WooCommerce.NET.WordPress.v2;
 using WooCommerceNET.WooCommerce.v3;
-using WooCommerceNET.WooCommerce.v3.Extension;
 
 namespace VelroVel.WooCommerce.Connector.Factories
 {
     public partial class ProductFactory : IProductFactory, IBaseFactory
     {
-        /// <summary>
-        /// Fills in shop defaults and uploads the product. Returns the remote id, or 0 when nothing
-        /// is sent or any step throws. Errors are logged here and never reach the caller.
-        /// </summary>
-        private async Task<int?> InitProduct(Product p, int? idProduct = null, bool forceInsert = false)
-        {
-            try
-            {
-                var modificato = false;
-                // Only blank values get a default, so a type the caller already set is kept. For
-                // example, "variable" stays "variable" and null becomes "simple".
-                p.type = string.IsNullOrWhiteSpace(p.type) ? "simple" : p.type;
-                modificato |= !string.IsNullOrWhiteSpace(p.type);
-
-                p.status = string.IsNullOrWhiteSpace(p.status) ? "publish" : p.status;
-                modificato |= !string.IsNullOrWhiteSpace(p.status);
-
-                // Stock is always managed by the shop, whatever the caller passed in.
-                p.manage_stock = true;
-                modificato |= p.manage_stock != null;
-
-                p.catalog_visibility = string.IsNullOrWhiteSpace(p.catalog_visibility) ? "visible" : p.catalog_visibility;
-                modificato |= !string.IsNullOrWhiteSpace(p.catalog_visibility);
-
-                p.tax_status = string.IsNullOrWhiteSpace(p.tax_status) ? "taxable" : p.tax_status;
-                modificato |= !string.IsNullOrWhiteSpace(p.tax_status);
-
-                // Downloadable is always cleared before upload, and clearing it counts as a
-                // change.
-                if (p.downloadable)
-                {
-                    p.downloadable = false;
-                    modificato = true;
-                }
-
-                // forceInsert sends the product even when the flags above report no change.
-                if (modificato || forceInsert)
-                {
-                    // A null idProduct is passed on as 0.
-                    return (await AddOnlineProduct(p, idProduct ?? 0)).id;
-                }
-            }
-            catch (Exception ex)
-            {
-                _logger.LogError(ex, ex.Message);
-            }
-
-            return 0;
-        }
-
         /// <summary>
         /// Handles the product-level image. Variant ids of -1 in the association row mean the image
         /// belongs to the product itself, not to a variation. Returns null when the path is blank,
@@ -220,7 +169,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                 var exists = ctx.AssociationKey
                     .FirstOrDefault(x => x.Entity == AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG &&
                         x.LocalKey == idProdotto &&
-                        x.IdVariante1 == variationSet.ID &&
+                        x.IdVariante1 == variationSet.variation.id &&
                         x.IdVariante2 == -1 &&
                         x.IdVariante3 == -1);
 
@@ -253,7 +202,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                                 "Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND " +
                                 "idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}",
                                 AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG,
-                                idProdotto, remoteKey, variationSet.ID, -1, -1, remoteKeyText, percorsoImmagine);
+                                idProdotto, remoteKey, variationSet.variation.id, -1, -1, remoteKeyText, percorsoImmagine);
                             ctx.SaveChanges();
                             _logger.LogInformation($"Salvata l'association key sul database.");
                         }
@@ -274,7 +223,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                                 "Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND " +
                                 "idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}",
                                 AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG,
-                                idProdotto, remoteKey, variationSet.ID, -1, -1, remoteKeyText, percorsoImmagine);
+                                idProdotto, remoteKey, variationSet.variation.id, -1, -1, remoteKeyText, percorsoImmagine);
                             ctx.SaveChanges();
                             _logger.LogInformation($"Salvata l'association key sul database.");
 
@@ -305,7 +254,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             "(Entity, LocalKey, RemoteKey, idVariante1, idVariante2, idVariante3, RemoteKeyText, PercorsoImmagine) VALUES " +
                             "({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7})",
                             AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG,
-                            idProdotto, media.id, variationSet.ID, -1, -1, media.slug,
+                            idProdotto, media.id, variationSet.variation.id, -1, -1, media.slug,
                             percorsoImmagine);
                         ctx.SaveChanges();
                         _logger.LogInformation($"Salvata l'association key sul database.");

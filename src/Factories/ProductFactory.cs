@@ -3,7 +3,6 @@ using VelroVel.WooCommerce.Connector.SolleRenModels;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using WooCommerceNET.WooCommerce.v3;
-using WooCommerceNET.WooCommerce.v3.Extension;
 using WooCommerce.NET.WordPress.v2;
 
 namespace VelroVel.WooCommerce.Connector.Factories
@@ -13,9 +12,13 @@ namespace VelroVel.WooCommerce.Connector.Factories
         private readonly ILogger _logger;
         private List<string> _categorieWooCommerce;
         private int _variantiAttive;
-        public ProductFactory(ILogger<ProductFactory> logger)
+        private readonly ICategoryFactory _categoryFactory;
+        private readonly IGiacenzaFactory _giacenzaFactory;
+        public ProductFactory(ILogger<ProductFactory> logger, ICategoryFactory categoryFactory, IGiacenzaFactory giacenzaFactory)
         {
             _logger = logger;
+            _categoryFactory = categoryFactory;
+            _giacenzaFactory = giacenzaFactory;
             _categorieWooCommerce = new List<string>();
         }
 

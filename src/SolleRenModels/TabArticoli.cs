@@ -36,6 +36,8 @@ public class TabArticoli
 
     public string? Immagine { get; set; }
 
+    public int? IdImmagineBase { get; set; }
+
     public string? SchedaTecnica { get; set; }
 
     /// <summary>
@@ -189,6 +191,8 @@ public class TabArticoli
     /// null as not online.
     /// </summary>
     public bool? IsOnline { get; set; }
+
+    public bool? Pubblicabile { get; set; }
 
     public int? Ordinamento { get; set; }
 
@@ -400,6 +404,8 @@ public class TabArticoli
     public int? LunghezzaSerialNumber { get; set; }
 
     public string? ShortDescriptionWeb { get; set; }
+
+    public string? DescrizioneAggiuntiva { get; set; }
 
     public int? IdRecursiveCategories { get; set; }
 

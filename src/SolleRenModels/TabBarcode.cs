@@ -14,6 +14,8 @@ public class TabBarcode
     /// </summary>
     public string BarCode { get; set; } = null!;
 
+    public int? BarCodeId { get; set; }
+
     /// <summary>
     /// Non-nullable link to TabArticoli.IdArticolo; one product may own several barcodes.
     /// </summary>

@@ -23,5 +23,9 @@ public partial class TabImmaginiProdotti
     /// </summary>
     public string? NomeFileAnteprima { get; set; }
 
+    public string? AttachName { get; set; }
+
+    public int? Priorita { get; set; }
+
     public long? IdCloud { get; set; }
 }

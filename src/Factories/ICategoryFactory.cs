@@ -1,0 +1,6 @@
+namespace VelroVel.WooCommerce.Connector.Factories
+{
+    public interface ICategoryFactory : IBaseFactory
+    {
+    }
+}
