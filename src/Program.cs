@@ -42,17 +42,20 @@ public static class Program
             .BuildServiceProvider();
     }
 
-    public static async Task Allinea(IServiceProvider services, WooCommerceConfiguration configuration)
+    public static WCObject CreaClient(WooCommerceConfiguration configuration)
     {
-        var _logger = services.GetRequiredService<ILoggerFactory>().CreateLogger("VelroVel.WooCommerce.Connector");
-        _logger.LogInformation("INIZIO Allineamento WooCommerce.");
+        return new WCObject(new RestAPI(configuration.Url + "wp-json/wc/v3/", configuration.ConsumerKey, configuration.ConsumerSecret));
+    }
 
-        var wc = new WCObject(new RestAPI(configuration.Url + "wp-json/wc/v3/", configuration.ConsumerKey, configuration.ConsumerSecret));
+    /// <summary>
+    /// The WooCommerceContext of a run: the settings, the configuration and the tax classes, each
+    /// shop tax class paired with the VAT row whose description is the class name.
+    /// </summary>
+    public static async Task<WooCommerceContext> CreaContesto(WCObject wc, WooCommerceConfiguration configuration)
+    {
         var wooCommerceContext = new WooCommerceContext { wooCommerceConfiguration = configuration };
 
         using var context = new DueDbContext();
-
-        // Each shop tax class is paired with the VAT row whose description is the class name.
         var aliquoteIva = context.TabAliquoteIva.ToList();
         foreach (var taxClass in await wc.TaxClass.GetAll())
         {
@@ -60,6 +63,19 @@ public static class Program
             if (aliquotaIva != null)
                 wooCommerceContext.TaxClasses.Add(new WooCommerceContext.TaxRateObject { taxClass = taxClass, CodiceIvaVelroVel = aliquotaIva.Codice });
         }
+
+        return wooCommerceContext;
+    }
+
+    public static async Task Allinea(IServiceProvider services, WooCommerceConfiguration configuration)
+    {
+        var _logger = services.GetRequiredService<ILoggerFactory>().CreateLogger("VelroVel.WooCommerce.Connector");
+        _logger.LogInformation("INIZIO Allineamento WooCommerce.");
+
+        var wc = CreaClient(configuration);
+        var wooCommerceContext = await CreaContesto(wc, configuration);
+
+        using var context = new DueDbContext();
 
         await services.GetRequiredService<IProductAttributeFactory>().DoExportAll(wc, wooCommerceContext);
 

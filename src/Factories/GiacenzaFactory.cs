@@ -51,7 +51,9 @@ namespace VelroVel.WooCommerce.Connector.Factories
                 }
 
                 // variant handling needs both active variant levels in the configuration and a
-                // value on the article; otherwise the field keeps the value it already had
+                // value on the article; the field is reset on every call, so a previous article's
+                // value does not carry over
+                _variantiAttive = 0;
                 if (wooCommerceContext.Varianti_LivelliAttivi > 0)
                 {
                     if (dtoProdottoDue.VariantiAttive.HasValue)
