@@ -10,6 +10,7 @@ public class CategoryTests : ConnectorTest
     public async Task DoExport_esporta_le_categorie_padre_prima_e_vi_collega_il_prodotto()
     {
         var ctx = await ContestoAsync();
+        Configuration.Prodotto.SincronizzaProdottiCorrelati = false;
         await ProductFactory.DoExport(TipoOperazioneEnum.InserimentoAggiornamento, 1, Wc, ctx);
 
         var chiavi = Chiavi("WooCommerceCategory").OrderBy(x => x.LocalKey).ToList();
