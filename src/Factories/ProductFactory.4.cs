@@ -160,7 +160,6 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                         if (res != null)
                             productAttributeLines.AddRange(res);
 
-
                         //Aggiorno il prodotto
                         wooCommerceProduct = new Product()
                         {
@@ -197,7 +196,6 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                         break;
 
                     case FwkEnumeratori.TipoOperazioneEnum.AggiornamentoDifferenze:
-
 
                         //Costruisco l'oggetto prodotto per woocommerce
                         wooCommerceProduct = new Product()
@@ -305,9 +303,8 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
         var variationeElencoDue = context.TabBarcode.Where(x => x.IdArticolo == dtoProdottoDue.IdArticolo).ToList();
         foreach (var variazioneDue in variationeElencoDue)
         {
-            // A barcode must have all three variant ids set and non-zero. Null is treated as 0, so
-            // a barcode with IdVariante3 null is logged and skipped even when the other two ids
-            // are set.
+            // A barcode must have all three variant ids set and non-zero, so a barcode with
+            // IdVariante3 0 is logged and skipped even when the other two ids are set.
             if (variazioneDue.IdVariante1 == 0 || variazioneDue.IdVariante2 == 0 || variazioneDue.IdVariante3 == 0)
             {
                 _logger.LogError("In Due il prodotto " + dtoProdottoDue.Descrizione + " presenta un barcode non associato a variazioni definite.");
