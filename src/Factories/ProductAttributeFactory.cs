@@ -237,6 +237,8 @@ namespace VelroVel.WooCommerce.Connector.Factories
                         };
 
                         existAttributeTerms = await wc.Attribute.Terms.Add(newProductAttributeTermsToCreate, System.Convert.ToInt32(manufacturerAttribute.id));
+                        // a later manufacturer with the same name finds the new term
+                        attributeOptions.Add(existAttributeTerms);
                         wooCommerceContext.ProductAttributesTermsCacheProduttori.Add(existAttributeTerms);
                     }
                 }

@@ -209,7 +209,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
             _logger.LogInformation($"Recupero info immagine {idProdotto}");
 
             List<AssociationKey> associationKey = context.AssociationKey
-                .Where(x => x.LocalKey == idProdotto && x.Entity == "WooCommerceProductVariationImg" && x.PercorsoImmagine == percorsoImmagine)
+                .Where(x => x.LocalKey == idProdotto && x.Entity == "WooCommerceProductVariationImg" && x.PercorsoImmagine == percorsoImmagine && x.IdVariante1 == variationSet.idVariante1 && x.IdVariante2 == variationSet.idVariante2 && x.IdVariante3 == variationSet.idVariante3)
                 .ToList();
 
             TabArticoli? articolo = context.TabArticoli.SingleOrDefault(x => x.IdArticolo == idProdotto);
@@ -217,9 +217,10 @@ namespace VelroVel.WooCommerce.Connector.Factories
             {
                 string sku = articolo.CodiceArticolo;
 
-                // The lookup filters only on article, entity and path, not on variant ids. A
+                // The lookup filters on article, entity, path and the three variant ids. A
                 // variant picture whose path was already uploaded for another variant of the same
-                // article reuses that upload.
+                // article is uploaded again with its own link, so removing it from one variant
+                // leaves the other's media in place.
                 pid = associationKey.FirstOrDefault()?.RemoteKey ?? 0;
 
                 if (pid > 0)
@@ -257,11 +258,10 @@ namespace VelroVel.WooCommerce.Connector.Factories
 #pragma warning disable CS0168
                         catch (Exception e)
                         {
-                            // This fallback update is also keyed only on article and path. It
-                            // rewrites the remote id and URL on every variant link that shares the
-                            // path.
-                            context.Database.ExecuteSqlRaw("UPDATE AssociationKey set RemoteKeyText = {0}, RemoteKey = {1} WHERE Entity = {2} AND LocalKey = {3} and PercorsoImmagine = {4}",
-                                productImage.src, productImage.id, "WooCommerceProductVariationImg", idProdotto, percorsoImmagine);
+                            // This fallback update is keyed like the lookup, so it rewrites the
+                            // remote id and URL of this variant's link only.
+                            context.Database.ExecuteSqlRaw("UPDATE AssociationKey set RemoteKeyText = {0}, RemoteKey = {1} WHERE Entity = {2} AND LocalKey = {3} and PercorsoImmagine = {4} AND idVariante1 = {5} AND idVariante2 = {6} AND idVariante3 = {7}",
+                                productImage.src, productImage.id, "WooCommerceProductVariationImg", idProdotto, percorsoImmagine, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3);
                             context.SaveChanges();
                             _logger.LogInformation($"Aggiorno immagine variante dal percorso {percorsoImmagine}, {productImage.src}");
                         }

@@ -491,8 +491,10 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 }
 
                 // The image goes to the first created variation whose first variant id equals the
-                // image's. If no created variation matches, the lookup yields null.
-                await wc.Product.Variations.Update(productImage, (int)idProdotto, productVariations.FirstOrDefault(x => x.idVariante1 == immagineDue.IdVariante1)!.variation.id!.Value);
+                // image's. If no created variation matches, it stays on the product alone.
+                var variazioneImmagine = productVariations.FirstOrDefault(x => x.idVariante1 == immagineDue.IdVariante1);
+                if (variazioneImmagine != null)
+                    await wc.Product.Variations.Update(productImage, (int)idProdotto, variazioneImmagine.variation.id!.Value);
             }
         }
 
@@ -543,7 +545,8 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
             wooCommerceContext.ConfigWooCommerceUpdateStock.ToUpper() == "PRODOTTIEVARIAZIONI" ||
             wooCommerceContext.ConfigWooCommerceUpdateStock.ToUpper() == "VARIAZIONI")
         {
-            foreach (var variation in productVariations)
+            // A copy is walked, because the base-image block below adds to productVariations.
+            foreach (var variation in productVariations.ToList())
             {
                 if (variation.variation != null && variation.variation.id != null)
                 {
@@ -623,7 +626,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                                     },
                                     sku = dtoProdottoDue.CodiceArticolo,
                                     weight = Convert.ToDecimal(dtoProdottoDue.Peso)
-                                }, addRes.id!.Value);
+                                }, idProdotto.Value);
                                 // From here the base image is attached to the newly added
                                 // variation instead of the one that triggered this block.
                                 addRes = addVar;

@@ -184,8 +184,8 @@ namespace VelroVel.WooCommerce.Connector.Factories
                         try
                         {
                             _logger.LogInformation($"Elimino e ricreo l'immagine con remote id{remoteKey}");
-                            // Deletes the remote media first, then removes the row that matches
-                            // the variation set id and the current path.
+                            // Deletes the remote media first, then removes the row that was found,
+                            // with its own path.
                             await wp.Media.Delete(Convert.ToInt32(remoteKey));
                             _logger.LogInformation($"Cancello l'association " +
                                 $"key {AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG} " +
@@ -195,14 +195,13 @@ namespace VelroVel.WooCommerce.Connector.Factories
                                 $"idVariante1: {-1} " +
                                 $"idVariante2: {-1} " +
                                 $"idVariante3: {-1}.");
-                            // The delete also filters on PercorsoImmagine. A row saved with a
-                            // different path stays in place even after its remote media is
-                            // removed.
+                            // The delete filters on the path stored in the row found above, so a
+                            // row saved with a different path goes along with its remote media.
                             ctx.Database.ExecuteSqlRaw(@"DELETE FROM AssociationKey WHERE " +
                                 "Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND " +
                                 "idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}",
                                 AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG,
-                                idProdotto, remoteKey, variationSet.variation.id, -1, -1, remoteKeyText, percorsoImmagine);
+                                idProdotto, remoteKey, variationSet.variation.id, -1, -1, remoteKeyText, exists.PercorsoImmagine);
                             ctx.SaveChanges();
                             _logger.LogInformation($"Salvata l'association key sul database.");
                         }
@@ -223,7 +222,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                                 "Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND " +
                                 "idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}",
                                 AssociationKey.Entities.WOOCOMMERCE_PRODUCT_IMG,
-                                idProdotto, remoteKey, variationSet.variation.id, -1, -1, remoteKeyText, percorsoImmagine);
+                                idProdotto, remoteKey, variationSet.variation.id, -1, -1, remoteKeyText, exists.PercorsoImmagine);
                             ctx.SaveChanges();
                             _logger.LogInformation($"Salvata l'association key sul database.");
 

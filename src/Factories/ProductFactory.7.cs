@@ -21,23 +21,24 @@ namespace VelroVel.WooCommerce.Connector.Factories
             if( !string.IsNullOrWhiteSpace(  percorsoImmagine ) && File.Exists( percorsoImmagine ) ) { 
                 using var db = new DueDbContext();
 
-                // The lookup includes the image path, so a different path for the same variation
-                // finds no row, and that new image is uploaded without deleting the earlier copy.
+                // The lookup ignores the image path, so a different path for the same variation
+                // finds the earlier row, and the earlier copy is deleted before the new upload.
                 var xAttachIdAssociationKey = db.AssociationKey.FirstOrDefault(x => x.Entity == "WooCommerceProductVariationImg"
                                                                             && x.LocalKey == idProdotto
                                                                             && x.IdVariante1 == variationSet.idVariante1
                                                                             && x.IdVariante2 == variationSet.idVariante2
-                                                                            && x.IdVariante3 == variationSet.idVariante3
-                                                                            && x.PercorsoImmagine == percorsoImmagine );
+                                                                            && x.IdVariante3 == variationSet.idVariante3 );
 
                 int? attachId = null;
                 string? attachKeyText = null;
+                string? attachPercorso = null;
 
                 if( xAttachIdAssociationKey != null ) {
                     this._logger.LogInformation( $"Immagine esistente, la aggiorno." );
 
                     attachId = xAttachIdAssociationKey.RemoteKey;
                     attachKeyText = xAttachIdAssociationKey.RemoteKeyText;
+                    attachPercorso = xAttachIdAssociationKey.PercorsoImmagine;
                 }
 
                 // Prepariamo l'oggetto per l'immagine nella galleria.
@@ -63,7 +64,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                         // Every column, including RemoteKeyText and PercorsoImmagine, must match
                         // the row read above. Values are passed as {0}..{7} parameters, not
                         // spliced into the SQL text.
-                        db.Database.ExecuteSqlRaw( "DELETE FROM AssociationKey WHERE Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}", "WooCommerceProductVariationImg", idProdotto, attachId, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3, attachKeyText, percorsoImmagine );
+                        db.Database.ExecuteSqlRaw( "DELETE FROM AssociationKey WHERE Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}", "WooCommerceProductVariationImg", idProdotto, attachId, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3, attachKeyText, attachPercorso );
                         // ExecuteSqlRaw runs at once, so this SaveChanges has no tracked changes
                         // to write. The same holds for the other SaveChanges calls here.
                         db.SaveChanges();
@@ -85,7 +86,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
 
                         // The row is dropped even when the remote delete failed for another
                         // reason, so the next run uploads a fresh image.
-                        db.Database.ExecuteSqlRaw( "DELETE FROM AssociationKey WHERE Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}", "WooCommerceProductVariationImg", idProdotto, attachId, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3, attachKeyText, percorsoImmagine );
+                        db.Database.ExecuteSqlRaw( "DELETE FROM AssociationKey WHERE Entity = {0} AND LocalKey = {1} AND RemoteKey = {2} AND idVariante1 = {3} AND idVariante2 = {4} AND idVariante3 = {5} AND RemoteKeyText = {6} AND PercorsoImmagine = {7}", "WooCommerceProductVariationImg", idProdotto, attachId, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3, attachKeyText, attachPercorso );
                         db.SaveChanges();
 
                         this._logger.LogInformation( "Salvata l'association key sul database." );

@@ -24,8 +24,8 @@ namespace VelroVel.WooCommerce.Connector.Factories
 
         /// <summary>
         /// This builds one attribute line per extra data field of the entity that has a non-blank
-        /// text value. Each line carries exactly one option, which is that value. Visibility comes
-        /// from the product configuration.
+        /// text value and a cached shop attribute. Each line carries exactly one option, which is
+        /// that value. Visibility comes from the product configuration.
         /// </summary>
         private List<ProductAttributeLine> GetValoriDatiAggiuntivi(int idEntity, WooCommerceContext wooCommerceContext)
         {
@@ -57,10 +57,13 @@ namespace VelroVel.WooCommerce.Connector.Factories
                         // se e solo se per quel campo è stato inserito un valore esso viene riportato su WC
                         ProductAttribute? attribute =
                         wooCommerceContext.ProductAttributesCache.FirstOrDefault(x => x.slug.ToLower().EndsWith(attributeCode.ToLower()));
+                        // a definition with no cached shop attribute gives no line
+                        if (attribute == null)
+                            continue;
                         ProductAttributeLine attribLine = new ProductAttributeLine()
                         {
-                            name = attribute!.name,
-                            id = attribute!.id,
+                            name = attribute.name,
+                            id = attribute.id,
                             visible = wooCommerceContext.wooCommerceConfiguration.Prodotto.RendiVisibiliDatiUlteriori,
                             options = new List<string>()
                         };

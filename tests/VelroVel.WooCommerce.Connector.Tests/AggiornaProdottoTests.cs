@@ -54,6 +54,24 @@ public class AggiornaProdottoTests : ConnectorTest
     }
 
     [Fact]
+    public async Task AggiornaProdotto_carica_sul_prodotto_l_immagine_che_nessuna_variazione_prende()
+    {
+        string cartella = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(Path.Combine(cartella, "1"));
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "images", "base.png"), Path.Combine(cartella, "1", "base.png"));
+        Modifica(db =>
+        {
+            db.TabImmaginiProdotti.Find(1).AttachName = "base.png";
+            db.Database.ExecuteSqlRaw("INSERT INTO tabimpostazioni (descrizione, Valore) VALUES ({0}, {1})", "ConfigDueImgServerPath", cartella);
+        });
+        var ctx = await ContestoAsync();
+
+        int? id = await ProductFactory.AggiornaProdotto(1, TipoOperazioneEnum.InserimentoAggiornamento, ctx, Wc, CategoryFactory, GiacenzaFactory, Wc);
+
+        Assert.Equal(Assert.Single(Chiavi("WooCommerceProductImg")).RemoteKey, Assert.Single((await Wc.Product.Get(id.Value)).images).id);
+    }
+
+    [Fact]
     public async Task AggiornaProdotto_salta_gli_articoli_non_pubblicabili()
     {
         var ctx = await ContestoAsync();

@@ -43,6 +43,24 @@ public class ImageTests : ConnectorTest
     }
 
     [Fact]
+    public async Task DoExport_carica_per_ogni_variazione_la_propria_immagine_anche_con_lo_stesso_percorso()
+    {
+        var ctx = await ContestoAsync();
+        Modifica(db => db.TabImmaginiProdotti.Add(new() { IdImmagine = 3, IdArticolo = 2, IdVariante1 = 2, IdVariante2 = 4, PercorsoImmagine = db.TabImmaginiProdotti.Find(2).PercorsoImmagine }));
+        await ProductFactory.DoExport(TipoOperazioneEnum.InserimentoAggiornamento, 2, Wc, ctx);
+
+        var chiavi = Chiavi("WooCommerceProductVariationImg").OrderBy(x => x.IdVariante1).ToList();
+        Assert.Equal(new int?[] { 1, 2 }, chiavi.Select(x => x.IdVariante1));
+        Assert.Equal(chiavi.Select(x => (long?)x.RemoteKey), (await VariazioniAsync(2)).Select(x => x.image.id));
+
+        // The first variation's picture goes: the second keeps its own media.
+        Modifica(db => db.TabImmaginiProdotti.Remove(db.TabImmaginiProdotti.Find(2)));
+        await ProductFactory.DoExport(TipoOperazioneEnum.InserimentoAggiornamento, 2, Wc, ctx);
+        Assert.Equal(chiavi[1].RemoteKey, Assert.Single(Chiavi("WooCommerceProductVariationImg")).RemoteKey);
+        await Wc.Media.Delete(chiavi[1].RemoteKey);
+    }
+
+    [Fact]
     public async Task InserisciModificaImmagineProdottoAsync_carica_e_sostituisce_l_immagine_della_variazione()
     {
         var prodotto = await Wc.Product.Add(new() { name = "Felpa" });

@@ -10,6 +10,12 @@ public class ProductExportTests : ConnectorTest
     public async Task DoExport_aggiunge_il_prodotto_e_poi_lo_aggiorna()
     {
         var ctx = await ContestoAsync();
+        // Extra data of another table (IdTipoTabella 2) has no shop attribute: it gives no line.
+        Modifica(db =>
+        {
+            db.TabDatiUlterioriDefinizioneDati.Add(new() { Id = 2, IdTipoTabella = 2, DescrizioneCampo = "Zona" });
+            db.TabDatiUlterioriDati.Add(new() { Id = 2, IdRiferimento = 1, IdTipoTabella = 2, IdDefinizioneDatoUlteriore = 2, ValoreText = "Nord" });
+        });
         await ProductFactory.DoExport(TipoOperazioneEnum.InserimentoAggiornamento, 1, Wc, ctx);
 
         var key = Assert.Single(Chiavi("WooCommerceProduct"), x => x.LocalKey == 1);
