@@ -57,8 +57,8 @@ public partial class DueDbContext
         modelBuilder.Entity<TabDatiUlterioriDefinizioneDati>().HasKey(x => x.Id);
         modelBuilder.Entity<WpPosts>().HasKey(x => x.Id);
 
-        // The table holds exactly these nine columns, in this order: ProductFactory.2.cs inserts
-        // into it positionally (INSERT INTO AssociationKey VALUES ({0}, ..., {8})).
+        // The table holds exactly these nine columns, in this order: ProductFactory.ExportHelpers.cs
+        // inserts into it positionally (INSERT INTO AssociationKey VALUES ({0}, ..., {8})).
         modelBuilder.Entity<AssociationKey>(e =>
         {
             e.HasKey(x => new { x.Entity, x.LocalKey, x.RemoteKey });
