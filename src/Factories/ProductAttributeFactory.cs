@@ -66,11 +66,9 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             name = definizioneDatoDue.DescrizioneCampo,
                             slug = attributeCode
                         };
-                        productAttributeWooCommerce = newProductAttributeToCreate;
-
                         _logger.LogInformation("Inserisco l'attributo su WooCommerce.");
 
-                        productAttributeWooCommerce = await wc.Attribute.Add(productAttributeWooCommerce);
+                        productAttributeWooCommerce = await wc.Attribute.Add(newProductAttributeToCreate);
 
                         try
                         {
@@ -83,9 +81,8 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             context.SaveChanges();
                             _logger.LogInformation("Salvata l'association key sul database.");
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
-                            _ = e;
                             _logger.LogInformation("Ci sono stati problemi nel salvataggio dell'association key. Rimuovo l'attributo online. ");
                             // Compensating step: the attribute already exists online but has no
                             // mapping row, so it is removed before rethrowing; otherwise a later

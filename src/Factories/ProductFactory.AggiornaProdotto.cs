@@ -135,7 +135,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
         if (associationKey != null && associationKey.LocalKey != null)
         {
             // The key's RemoteKey is the shop id of the product.
-            idProdotto = (int)associationKey.RemoteKey;
+            idProdotto = associationKey.RemoteKey;
 
             // Only Aggiornamento and AggiornamentoDifferenze build a product here. For any other
             // operation on an already linked article, wooCommerceProduct stays null and the method
@@ -432,7 +432,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                 }
 
                 //Toglo dalla media library di wp il prodotto
-                await wc.Media.Delete((int)associationKey.RemoteKey);
+                await wc.Media.Delete(associationKey.RemoteKey);
 
                 //Cancello l'associationkey
                 context.AssociationKey.Remove(associationKey);

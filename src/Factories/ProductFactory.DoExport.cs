@@ -190,8 +190,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
             {
                 case FwkEnumeratori.TipoOperazioneEnum.InserimentoAggiornamento:
                 {
-                    string? prcSKU = dtoProdottoDue.CodiceArticolo;
-                    _logger.LogInformation("SKU: " + prcSKU);
+                    _logger.LogInformation("SKU: " + dtoProdottoDue.CodiceArticolo);
 
                     // Built for both branches. On update only the fields copied below reach the
                     // fetched store product, so images, related ids and every other remote field
@@ -439,7 +438,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                 var prodottiCorrelati = new List<int>();
                 _logger.LogInformation("Recupero gli articoli correlati dal DUE.");
 
-                var dtoProdottiCorrelatiList = db.TabArticoliCorrelati.Where(x => x.IdArticolo == (int?)dtoProdottoDue.IdArticolo)?.ToList();
+                var dtoProdottiCorrelatiList = db.TabArticoliCorrelati.Where(x => x.IdArticolo == dtoProdottoDue.IdArticolo)?.ToList();
                 if (dtoProdottiCorrelatiList != null && dtoProdottiCorrelatiList.Any())
                 {
                     _logger.LogInformation($"Trovati {dtoProdottiCorrelatiList.Select(x => x.IdArticoloCorrelato).Distinct().Count()} articoli correlati da inserire.");

@@ -130,8 +130,6 @@ namespace VelroVel.WooCommerce.Connector.Factories
             TabArticoli? articolo = context.TabArticoli.SingleOrDefault(x => x.IdArticolo == idProdotto);
             if (articolo != null)
             {
-                string sku = articolo.CodiceArticolo;
-
                 // A stored link with a positive remote id is reused as it is, with no upload. The
                 // remote media item is assumed to still exist, and it is not checked.
                 pid = associationKey.FirstOrDefault()?.RemoteKey ?? 0;
@@ -144,7 +142,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                 {
                     var immagine = new Media
                     {
-                        slug = sku, title = articolo.CodiceArticolo, alt_text = articolo.Descrizione
+                        slug = articolo.CodiceArticolo, title = articolo.CodiceArticolo, alt_text = articolo.Descrizione
                     };
 
                     _logger.LogInformation($"Caricamento immagine dal percorso {percorsoImmagine}");
@@ -175,8 +173,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             context.SaveChanges();
                             _logger.LogInformation($"Caricata immagine dal percorso {percorsoImmagine}, {productImage.src}");
                         }
-                        #pragma warning disable CS0168
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             // If the insert fails, for example because a row already exists for
                             // this article and path, the existing row is pointed at the newly
@@ -186,7 +183,6 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             context.SaveChanges();
                             _logger.LogInformation($"Aggiorno immagine dal percorso {percorsoImmagine}, {productImage.src}");
                         }
-                        #pragma warning restore CS0168
 
                         return productImage;
                     }
@@ -215,8 +211,6 @@ namespace VelroVel.WooCommerce.Connector.Factories
             TabArticoli? articolo = context.TabArticoli.SingleOrDefault(x => x.IdArticolo == idProdotto);
             if (articolo != null)
             {
-                string sku = articolo.CodiceArticolo;
-
                 // The lookup filters on article, entity, path and the three variant ids. A
                 // variant picture whose path was already uploaded for another variant of the same
                 // article is uploaded again with its own link, so removing it from one variant
@@ -231,7 +225,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                 {
                     var immagine = new Media
                     {
-                        slug = sku, title = articolo.CodiceArticolo, alt_text = articolo.Descrizione
+                        slug = articolo.CodiceArticolo, title = articolo.CodiceArticolo, alt_text = articolo.Descrizione
                     };
 
                     _logger.LogInformation($"Caricamento immagine dal percorso {percorsoImmagine}");
@@ -255,8 +249,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             context.SaveChanges();
                             _logger.LogInformation($"Caricata immagine variante dal percorso {percorsoImmagine}, {productImage.src}");
                         }
-#pragma warning disable CS0168
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             // This fallback update is keyed like the lookup, so it rewrites the
                             // remote id and URL of this variant's link only.
@@ -265,7 +258,6 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             context.SaveChanges();
                             _logger.LogInformation($"Aggiorno immagine variante dal percorso {percorsoImmagine}, {productImage.src}");
                         }
-#pragma warning restore CS0168
 
                         return productImage;
                     }

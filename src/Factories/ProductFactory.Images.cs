@@ -264,13 +264,13 @@ namespace VelroVel.WooCommerce.Connector.Factories
                             src = media.source_url
                         };
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // Removes the uploaded media when the row cannot be saved, then rethrows
                         // to the caller.
                         _logger.LogInformation("Ci sono stati problemi nel salvataggio dell'association key. Rimuovo l'immagine online.");
                         await wp.Media.Delete(Convert.ToInt32(media.id));
-                        throw ex;
+                        throw;
                     }
                 }
             }

@@ -41,16 +41,13 @@ namespace VelroVel.WooCommerce.Connector.Factories
                     attachPercorso = xAttachIdAssociationKey.PercorsoImmagine;
                 }
 
-                // Prepariamo l'oggetto per l'immagine nella galleria.
-                var wpMediaItem = wp.Media;
-
                 // Se l'immagine esisteva, la cancello e la ricreo.
                 if( attachId != null ) {
                     this._logger.LogInformation( $"Elimino e ricreo l'immagine con remote id{attachId}" );
                     try {
                         // The second argument is passed as true on both deletes. Any failure here,
                         // not only a missing image, is handled by the catch below.
-                        await wp.Media.Delete( (int)(attachId), true );
+                        await wp.Media.Delete( (int)attachId, true );
 
                         this._logger.LogInformation( $"Cancello l'association " +
                             $"key {"WooCommerceProductVariationImg"} " +
@@ -102,7 +99,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                 // The remote file name follows the form img-prod-{idProdotto}-var-{variation
                 // id}{extension}. For example, product 12, variation 345 and x.jpg give
                 // "img-prod-12-var-345.jpg".
-                var att = await wpMediaItem.Add( $"img-prod-" + idProdotto.ToString() + "-var-" + variationSet.variation.id.ToString() + Path.GetExtension( percorsoImmagine ), percorsoImmagine );
+                var att = await wp.Media.Add( $"img-prod-" + idProdotto.ToString() + "-var-" + variationSet.variation.id.ToString() + Path.GetExtension( percorsoImmagine ), percorsoImmagine );
                 try {
                     this._logger.LogInformation( $"Inserisco l'association " +
                         $"key {"WooCommerceProductVariationImg"} " +
