@@ -17,7 +17,7 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
     /// <param name="dtoProdottoDue">Prodotto di due da convertire</param>
     /// <param name="context">Contesto database</param>
     /// <param name="wooCommerceContext">Contesto woocommerce</param>
-    /// <returns>Riga di clsProductAttributeLine da aggiungere ai campi di woocommerce</returns>
+    /// <returns>Riga di ProductAttributeLine da aggiungere ai campi di woocommerce</returns>
     private ProductAttributeLine SettaProduttore(TabArticoli dtoProdottoDue, DueDbContext context, WooCommerceContext wooCommerceContext)
     {
         // An article without a manufacturer, or whose manufacturer row or shop attribute is not
@@ -148,14 +148,14 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                     case FwkEnumeratori.TipoOperazioneEnum.Aggiornamento:
 
 
-                        Models.ProductAttributeMapping atto = new Models.ProductAttributeMapping()
+                        Models.ProductAttributeMapping productAttributeMapping = new Models.ProductAttributeMapping()
                         {
                             ProductId = idProdotto.Value,
                             wooCommerce = wooCommerceContext,
                             attributes = context.Database.SqlQueryRaw<ProductAttributeValue>("SELECT * FROM [vProductAttributeValue] WHERE idProdotto = {0}", dtoProdottoDue.IdArticolo).ToList<ProductAttributeValue>(),
                         };
 
-                        var res = await atto.AggiungiAttributiAProdotto(context);
+                        var res = await productAttributeMapping.AggiungiAttributiAProdotto(context);
 
                         if (res != null)
                             productAttributeLines.AddRange(res);
@@ -236,14 +236,14 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
         else
         {
             //Setto gli attributi del prodotto
-            Models.ProductAttributeMapping atto = new Models.ProductAttributeMapping()
+            Models.ProductAttributeMapping productAttributeMapping = new Models.ProductAttributeMapping()
             {
                 ProductId = null,//Non passo l'id del prodotto perchè andrei a fare un aggiornamento dei valori solo che ovviamente nuovo non ne ha
                 wooCommerce = wooCommerceContext,
                 attributes = context.Database.SqlQueryRaw<ProductAttributeValue>("SELECT * FROM [vProductAttributeValue] WHERE idProdotto = {0}", dtoProdottoDue.IdArticolo).ToList<ProductAttributeValue>(),
             };
 
-            var res = await atto.AggiungiAttributiAProdotto(context);
+            var res = await productAttributeMapping.AggiungiAttributiAProdotto(context);
 
             if (res != null)
                 productAttributeLines.AddRange(res);
@@ -563,14 +563,14 @@ public partial class ProductFactory : IProductFactory, IBaseFactory
                         if (wooCommerceContext.ConfigWooCommerceSaveManagedManufacturerAttribute == "True")
                         {
                             //Eseguo un upload inizializzazione dell attribute su woocommerce
-                            var elencoClsProductAttributeLine = new List<ProductAttributeLine>();
+                            var elencoProductAttributeLine = new List<ProductAttributeLine>();
                             // Sending only the manufacturer line replaces the attribute list with
                             // that single line on the shop.
                             ProductAttributeLine? productAttributeLine = SettaProduttore(dtoProdottoDue, context, wooCommerceContext);
                             if (productAttributeLine != null)
-                                elencoClsProductAttributeLine.Add(productAttributeLine);
+                                elencoProductAttributeLine.Add(productAttributeLine);
 
-                            product.attributes = elencoClsProductAttributeLine;
+                            product.attributes = elencoProductAttributeLine;
                             await wc.Product.Update((int)idProdotto, product);
                         }
 

@@ -223,26 +223,26 @@ namespace VelroVel.WooCommerce.Connector.Factories
 
                         if (_variantiAttive > 0 && p != null)
                         {
-                            foreach (var tuple in variations)
+                            foreach (var variationSet in variations)
                             {
                                 // A variation that already has a store id is updated. One without
                                 // an id is added, and its key is stored right after, one variation
                                 // at a time.
-                                if (tuple.variation.id.HasValue)
+                                if (variationSet.variation.id.HasValue)
                                 {
                                     _logger.LogInformation(
-                                        $"Aggiorno la variazione su woocommerce con idvariante1 :{tuple.idVariante1} idvariante2 :{tuple.idVariante2} idvariante3 :{tuple.idVariante3}");
-                                    tuple.variation = await wc.Product.Variations.Update(Convert.ToInt32(tuple.variation.id), tuple.variation, Convert.ToInt32(p.id));
+                                        $"Aggiorno la variazione su woocommerce con idvariante1 :{variationSet.idVariante1} idvariante2 :{variationSet.idVariante2} idvariante3 :{variationSet.idVariante3}");
+                                    variationSet.variation = await wc.Product.Variations.Update(Convert.ToInt32(variationSet.variation.id), variationSet.variation, Convert.ToInt32(p.id));
                                 }
                                 else
                                 {
                                     _logger.LogInformation(
-                                        $"Aggiungo la variazione su woocommerce con idvariante1 :{tuple.idVariante1} idvariante2 :{tuple.idVariante2} idvariante3 :{tuple.idVariante3}");
-                                    var newvariation = await wc.Product.Variations.Add(tuple.variation, Convert.ToInt32(p.id));
+                                        $"Aggiungo la variazione su woocommerce con idvariante1 :{variationSet.idVariante1} idvariante2 :{variationSet.idVariante2} idvariante3 :{variationSet.idVariante3}");
+                                    var newvariation = await wc.Product.Variations.Add(variationSet.variation, Convert.ToInt32(p.id));
 
                                     if(newvariation != null && newvariation.id != null)
                                     {
-                                        tuple.variation = newvariation;
+                                        variationSet.variation = newvariation;
                                         try
                                         {
                                             _logger.LogInformation(
@@ -250,7 +250,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                                             db.Database.ExecuteSqlRaw(
                                                 "INSERT INTO AssociationKey (Entity, LocalKey, RemoteKey, idVariante1, idVariante2, idVariante3, Barcode) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6})",
                                                 nameof(FwkEnumeratori.EntityGestitiEnum.WooCommerceVariante), dtoProdottoDue.IdArticolo,
-                                                newvariation.id, tuple.idVariante1, tuple.idVariante2, tuple.idVariante3, tuple.barcode);
+                                                newvariation.id, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3, variationSet.barcode);
                                             // The INSERT runs as soon as ExecuteSqlRaw is called,
                                             // and its {0}..{6} placeholders are sent as
                                             // parameters.
@@ -308,15 +308,15 @@ namespace VelroVel.WooCommerce.Connector.Factories
                         // key save never leaves variations under a product that is then deleted.
                         if (_variantiAttive > 0)
                         {
-                            foreach (var tuple in variations)
+                            foreach (var variationSet in variations)
                             {
                                 _logger.LogInformation(
-                                    $"Aggiungo la variazione su woocommerce con idvariante1 :{tuple.idVariante1} idvariante2 :{tuple.idVariante2} idvariante3 :{tuple.idVariante3}");
-                                var newvariation = await wc.Product.Variations.Add(tuple.variation, Convert.ToInt32(p.id));
+                                    $"Aggiungo la variazione su woocommerce con idvariante1 :{variationSet.idVariante1} idvariante2 :{variationSet.idVariante2} idvariante3 :{variationSet.idVariante3}");
+                                var newvariation = await wc.Product.Variations.Add(variationSet.variation, Convert.ToInt32(p.id));
                                 
                                 if(newvariation != null && newvariation.id != null)
                                 {
-                                    tuple.variation = newvariation;
+                                    variationSet.variation = newvariation;
                                     try
                                 {
                                     _logger.LogInformation(
@@ -324,7 +324,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
                                     db.Database.ExecuteSqlRaw(
                                         "INSERT INTO AssociationKey (Entity, LocalKey, RemoteKey, idVariante1, idVariante2, idVariante3, Barcode) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6})",
                                         nameof(FwkEnumeratori.EntityGestitiEnum.WooCommerceVariante), dtoProdottoDue.IdArticolo,
-                                        newvariation.id, tuple.idVariante1, tuple.idVariante2, tuple.idVariante3, tuple.barcode);
+                                        newvariation.id, variationSet.idVariante1, variationSet.idVariante2, variationSet.idVariante3, variationSet.barcode);
                                     db.SaveChanges();
                                     _logger.LogInformation("Salvata l'association key sul database.");
                                 }

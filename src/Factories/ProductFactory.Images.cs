@@ -13,7 +13,7 @@ namespace VelroVel.WooCommerce.Connector.Factories
         /// belongs to the product itself, not to a variation. Returns null when the path is blank,
         /// the file is missing, or a previous upload was found and removed.
         /// </summary>
-        private async Task<ProductImage> ProductImage(int idProdotto, string? percorsoImmagine, WPObject wp)
+        private async Task<ProductImage> CreateOrUpdateProductImage(int idProdotto, string? percorsoImmagine, WPObject wp)
         {
             if (!string.IsNullOrWhiteSpace(percorsoImmagine) && File.Exists(percorsoImmagine))
             {
@@ -152,9 +152,9 @@ namespace VelroVel.WooCommerce.Connector.Factories
         }
 
         /// <summary>
-        /// Same flow as ProductImage, but the row is keyed by the variation set id in IdVariante1.
-        /// variationSet is read only after the file check. A null set throws only when the image
-        /// file exists.
+        /// Same flow as CreateOrUpdateProductImage, but the row is keyed by the variation set id in
+        /// IdVariante1. variationSet is read only after the file check. A null set throws only when
+        /// the image file exists.
         /// </summary>
         private async Task<VariationImage> CreateOrUpdateVariationImage(int idProdotto, VariationSet? variationSet, string? percorsoImmagine, WPObject wp)
         {
