@@ -82,7 +82,7 @@ public class WooCommerceContext
             {
                 conn.Open();
 
-                // Create a SqlCommand object and set its properties
+                // Create a DbCommand object and set its properties
                 using (DbCommand cmd = conn.CreateCommand())
                 {
                     // If several rows share the same descrizione, only the first row the reader
@@ -128,7 +128,7 @@ public class WooCommerceContext
             {
                 conn.Open();
 
-                // Create a SqlCommand object and set its properties
+                // Create a DbCommand object and set its properties
                 using (DbCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandText = "SELECT Valore FROM tabimpostazioni WHERE descrizione = @descrizione";
